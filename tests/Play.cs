@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the example does and drives it with the example's commands.
+public abstract class Play
+{
+	protected readonly List<string> lines = new List<string>();
+
+	protected Play()
+	{
+		Engine.Reset();
+		Main.IntroShown = false;
+		Main.Instance = null;
+		Main.Game = null;
+		Main.ControlsEnabled = false;
+		Engine.Output = lines.Add;
+		Scenes.Register();
+	}
+
+	protected void Start(SceneType scene = SceneType.Menu) => Engine.LoadScene((int)scene);
+
+	protected static void Do(params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			Commands.Run(command);
+		}
+	}
+
+	// The printed lines without their time, from the index given on.
+	protected List<string> Said(int from = 0) => lines.Skip(from).Select(line => line.Substring(line.IndexOf(']') + 2)).ToList();
+}

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Video;
 
 // The scenes as Unity's scene files would hold them: objects, components and their field values,
 // set before Awake. Art and sound are blank placeholders with a name (and a length).
@@ -34,7 +37,74 @@ public static class Scenes
 	private static void Game()
 	{
 		MainObject();
+		GameObject anchor = new GameObject("CameraAnchor");
+		Object<Camera>("Camera", anchor.transform);
+		VideoPlayer video = Object<VideoPlayer>("Video");
+		video.clip = new VideoClip("TicketRipping", 6.0);
+		video.enabled = false;
+		Image ticket = Object<Image>("TicketImage");
+		ticket.enabled = false;
+		Renderer landscape = Object<Renderer>("Landscape");
+		landscape.material = new Material("Landscape");
+		Add<ParallaxScrollC>(landscape.gameObject, ("speed", 0.1f));
+
+		GameObject phase1 = new GameObject("Phase1"), phase2 = new GameObject("Phase2");
+		Object<SpriteRenderer>("IntroConductor", phase1.transform, 14f).sprite = new Sprite("Conductor");
+		SpriteRenderer[] people = { Figure("Passenger0", null, 6f), Figure("Passenger1", null, 9f), Figure("Jaska", null, 12f) };
+		CharacterC player = Character("Player", phase2.transform, 0f, 0f, ("startingFloor", 0), ("acceleration", 100f), ("maximumSpeed", 3f));
+
+		Add<GameC>(new GameObject("Game"),
+			("cameraAnchorTransform", anchor.transform), ("player", player), ("subtitlesText", Object<TextMeshProUGUI>("Subtitles")),
+			("defaultMusic", new AudioClip("DefaultMusic", 60f)), ("floorHeights", new List<float> { 0f, 4f }),
+			("videoPlayer", video), ("audioSource", Voice("GameAudio")), ("conductorAudioSource", Voice("ConductorVoice")),
+			("ticketRipSound", Sound("TicketRip", 0.5f)), ("conductorTicketsSound", Sound("ConductorTickets", 2f, "Tickets, please!")),
+			("ticketRippingVoice", Sound("TicketRippingVoice", 2f, "This ticket won't do.")),
+			("phase1Objects", phase1), ("phase2Objects", phase2),
+			("passenger0renderer", people[0]), ("passenger0normal", people[0].sprite), ("passenger0ticket", new Sprite("Passenger0Ticket")),
+			("passenger1renderer", people[1]), ("passenger1normal", people[1].sprite), ("passenger1ticket", new Sprite("Passenger1Ticket")),
+			("jaskaRenderer", people[2]), ("jaskaNormal", people[2].sprite), ("jaskaTicket", new Sprite("JaskaTicket")),
+			("ticketImage", ticket), ("ticketSprites", new List<Sprite> { new Sprite("Ticket1"), new Sprite("Ticket2"), new Sprite("Ticket3") }),
+			("victoryScreenEntity", Screen("VictoryScreen")), ("presentTicketVoice", Sound("PresentTicket", 2f, "Here is my ticket.")),
+			("inspectTicketVoice", Sound("InspectTicket", 2f, "All in order. Have a nice trip.")),
+			("defeatScreenEntity", Screen("DefeatScreen")), ("playerDefeatVoice", Sound("PlayerDefeat", 1.5f, "Oh no...")),
+			("conductorPlayerDefeatVoice", Sound("ConductorPlayerDefeat", 2f, "No valid ticket? Off the train!")));
 	}
+
+	// A character on the Characters layer (8), with its body, box, animator, sprite and voice.
+	private static CharacterC Character(string name, Transform parent, float x, float y, params (string, object)[] fields)
+	{
+		GameObject o = Object<Rigidbody2D>(name, parent, x, y).gameObject;
+		o.layer = 8;
+		o.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
+		o.AddComponent<Animator>();
+		SpriteRenderer sprite = Figure(name + "Sprite", o.transform, x, y);
+		Voice(name + "Voice", o.transform);
+		return Add<CharacterC>(o, fields.Append(("spriteRenderer", sprite)).ToArray());
+	}
+
+	private static SpriteRenderer Figure(string name, Transform parent, float x, float y = 0f)
+	{
+		SpriteRenderer figure = Object<SpriteRenderer>(name, parent, x, y);
+		figure.sprite = new Sprite(name);
+		return figure;
+	}
+
+	private static GameObject Screen(string name)
+	{
+		GameObject screen = Figure(name, null, 0f).gameObject;
+		screen.SetActive(false);
+		return screen;
+	}
+
+	private static AudioSourceC Voice(string name, Transform parent = null)
+	{
+		AudioSource source = Object<AudioSource>(name, parent);
+		return Add<AudioSourceC>(source.gameObject, ("audioSource", source));
+	}
+
+	// A silent clip of a set length, and the subtitle where someone speaks.
+	private static AudioClipC Sound(string name, float length, string text = "") =>
+		Add<AudioClipC>(new GameObject(name), ("clip", new AudioClip(name, length)), ("text", text));
 
 	// Every scene has one; the first stays across scenes and later copies destroy themselves.
 	private static void MainObject()

@@ -106,7 +106,7 @@ public class MainC : MonoBehaviour
 	private IEnumerator FadeMusicTask(float source, float target, float duration)
 	{
 		const float maximumVolume = 0.25f;
-		musicAudioSource.volume = source;
+		musicAudioSource.volume = maximumVolume * source;
 
 		for (float t = 0f; t < duration; t += Time.unscaledDeltaTime)
 		{
@@ -114,6 +114,6 @@ public class MainC : MonoBehaviour
 			yield return 0;
 		}
 
-		musicAudioSource.volume = target;
+		musicAudioSource.volume = maximumVolume * target;
 	}
 }

@@ -23,6 +23,20 @@ public abstract class Play
 
 	protected void Start(SceneType scene = SceneType.Menu) => Engine.LoadScene((int)scene);
 
+	// From the start through the Menu and the intro, to the play phase.
+	protected void StartGame()
+	{
+		Start();
+		Do("wait 1", "press space", "wait 22");
+	}
+
+	// What `look` tells of the object.
+	protected string Look(string name)
+	{
+		Do("look");
+		return Said().Last(line => line.StartsWith(name + " at "));
+	}
+
 	protected static void Do(params string[] commands)
 	{
 		foreach (string command in commands)

@@ -68,7 +68,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal override string Shows() => $"sprite {shown?.name} {color}";
+		internal override string Shows() => $"sprite {shown?.name} {color}" + (transform.localScale.x < 0f ? " facing left" : "");
 	}
 
 	public class Animator : Behaviour

@@ -52,6 +52,7 @@ public static class Scenes
 		Object<SpriteRenderer>("IntroConductor", phase1.transform, 14f).sprite = new Sprite("Conductor");
 		SpriteRenderer[] people = { Figure("Passenger0", null, 6f), Figure("Passenger1", null, 9f), Figure("Jaska", null, 12f) };
 		CharacterC player = Character("Player", phase2.transform, 0f, 0f, ("startingFloor", 0), ("acceleration", 100f), ("maximumSpeed", 3f));
+		Floors(phase2.transform);
 
 		Add<GameC>(new GameObject("Game"),
 			("cameraAnchorTransform", anchor.transform), ("player", player), ("subtitlesText", Object<TextMeshProUGUI>("Subtitles")),
@@ -68,6 +69,43 @@ public static class Scenes
 			("inspectTicketVoice", Sound("InspectTicket", 2f, "All in order. Have a nice trip.")),
 			("defeatScreenEntity", Screen("DefeatScreen")), ("playerDefeatVoice", Sound("PlayerDefeat", 1.5f, "Oh no...")),
 			("conductorPlayerDefeatVoice", Sound("ConductorPlayerDefeat", 2f, "No valid ticket? Off the train!")));
+	}
+
+	// Floor 0 at height 0 and floor 1 at 4, each between two walls, joined by stairs at x 24.
+	private static void Floors(Transform parent)
+	{
+		for (float y = 0f; y <= 4f; y += 4f)
+		{
+			Object<BoxCollider2D>("Wall", parent, -3f, y + 1f).size = new Vector2(1f, 3f);
+			Object<BoxCollider2D>("Wall", parent, 28f, y + 1f).size = new Vector2(1f, 3f);
+		}
+
+		AudioClipC punch = Sound("TicketPunch", 0.5f), fix = Sound("FixTicketVoice", 2f, "I can fix my ticket in here.");
+		Sprite occupied = new Sprite("ToiletOccupied");
+
+		for (int i = 1; i <= 3; i++)
+		{
+			ToiletC toilet = Interactable<ToiletC>("Toilet" + i, parent, 4f * i, 0f, "Hide in the toilet", ("exitDescription", "Leave the toilet"),
+				("disabledSprite", occupied), ("ticketPunchClip", punch), ("fixTicketVoice", fix));
+			Set(toilet, ("spriteRenderer", toilet.GetComponent<SpriteRenderer>()));
+		}
+
+		Interactable<LockedToiletC>("LockedToilet", parent, 16f, 0f, "Open the toilet", ("lockedVoice", Sound("LockedVoice", 1.5f, "It's locked.")));
+		Interactable<InteractableTestC>("TestInteractable", parent, 20f, 0f, "Test",
+			("testClip", Sound("TestClip", 2f, "This is a test.")), ("testMusic", new AudioClip("TestMusic", 30f)));
+		Interactable<StairsC>("StairsUp", parent, 24f, 0f, "Go upstairs", ("targetFloor", 1));
+		Interactable<StairsC>("StairsDown", parent, 24f, 4f, "Go downstairs", ("targetFloor", 0));
+	}
+
+	// A trigger box with a sprite and its own audio, on the Ignore Raycast layer (2) so that it blocks no sight.
+	private static T Interactable<T>(string name, Transform parent, float x, float y, string description, params (string, object)[] fields) where T : InteractableC, new()
+	{
+		BoxCollider2D box = Figure(name, parent, x, y).gameObject.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(2f, 2f);
+		box.gameObject.layer = 2;
+		Voice(name + "Audio", box.transform);
+		return Add<T>(box.gameObject, fields.Append(("description", description)).ToArray());
 	}
 
 	// A character on the Characters layer (8), with its body, box, animator, sprite and voice.
@@ -132,19 +170,22 @@ public static class Scenes
 	private static T Add<T>(GameObject o, params (string field, object value)[] fields) where T : Component, new()
 	{
 		T component = o.AddComponent<T>();
+		Set(component, fields);
+		return component;
+	}
 
+	private static void Set(Component component, params (string field, object value)[] fields)
+	{
 		foreach ((string field, object value) in fields)
 		{
 			FieldInfo info = null;
 
-			for (Type type = typeof(T); info == null; type = type.BaseType)
+			for (Type type = component.GetType(); info == null; type = type.BaseType)
 			{
 				info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
 			}
 
 			info.SetValue(component, value);
 		}
-
-		return component;
 	}
 }

@@ -6,7 +6,6 @@ using Xunit;
 
 public class GameTests : Play
 {
-	private static CharacterC Player => Main.Game.PlayerCharacter;
 	private static Transform CameraAnchor => Camera.main.transform.parent;
 
 	[Fact]
@@ -16,14 +15,11 @@ public class GameTests : Play
 		Do("wait 1", "press space", "wait 6");
 		Assert.Equal(6f, CameraAnchor.position.x);
 		Do("wait 16");
-		string[] expected =
-		{
+		Saw(Said().IndexOf("scene Game"),
 			"hide Phase2", "fade: clear", "sound: ConductorTickets", "text: Tickets, please!", "sprite: Passenger0 = Passenger0Ticket",
 			"sprite: Passenger1 = Passenger1Ticket", "sound: TicketRip", "sprite: Jaska = JaskaTicket", "fade: black",
 			"video: TicketRipping", "fade: clear", "text: This ticket won't do.", "fade: black", "music: DefaultMusic",
-			"hide Phase1", "show Phase2", "sprite: Passenger0 = Passenger0", "sprite: Passenger1 = Passenger1", "hide Jaska", "fade: clear",
-		};
-		Assert.Equal(expected, Said().SkipWhile(line => line != "scene Game").Where(expected.Contains));
+			"hide Phase1", "show Phase2", "sprite: Passenger0 = Passenger0", "sprite: Passenger1 = Passenger1", "hide Jaska", "fade: clear");
 		Assert.Equal(7f, Camera.main.orthographicSize);
 		Assert.Contains("image", Look("TicketImage"));
 		Assert.Equal(Player.Transform.position.x, CameraAnchor.position.x);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -29,6 +30,17 @@ public abstract class Play
 		Start();
 		Do("wait 1", "press space", "wait 22");
 	}
+
+	protected static CharacterC Player => Main.Game.PlayerCharacter;
+
+	protected static void WalkTo(float x)
+	{
+		float from = Player.Transform.position.x;
+		Do(FormattableString.Invariant($"hold {(x > from ? "right" : "left")} {Math.Abs(x - from) / Player.MaximumSpeed:0.00}"));
+	}
+
+	// The lines that were printed from the index on are these, in this order, among others.
+	protected void Saw(int from, params string[] expected) => Assert.Equal(expected, Said(from).Where(expected.Contains));
 
 	// What `look` tells of the object.
 	protected string Look(string name)

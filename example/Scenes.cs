@@ -53,6 +53,8 @@ public static class Scenes
 		SpriteRenderer[] people = { Figure("Passenger0", null, 6f), Figure("Passenger1", null, 9f), Figure("Jaska", null, 12f) };
 		CharacterC player = Character("Player", phase2.transform, 0f, 0f, ("startingFloor", 0), ("acceleration", 100f), ("maximumSpeed", 3f));
 		Floors(phase2.transform);
+		Add<ConductorC>(Character("Conductor", phase2.transform, 20f, 4f, ("startingFloor", 1), ("acceleration", 100f), ("maximumSpeed", 2f)).gameObject,
+			("aggroDistance", 10f), ("direction", -1f));
 
 		Add<GameC>(new GameObject("Game"),
 			("cameraAnchorTransform", anchor.transform), ("player", player), ("subtitlesText", Object<TextMeshProUGUI>("Subtitles")),
@@ -93,8 +95,9 @@ public static class Scenes
 		Interactable<LockedToiletC>("LockedToilet", parent, 16f, 0f, "Open the toilet", ("lockedVoice", Sound("LockedVoice", 1.5f, "It's locked.")));
 		Interactable<InteractableTestC>("TestInteractable", parent, 20f, 0f, "Test",
 			("testClip", Sound("TestClip", 2f, "This is a test.")), ("testMusic", new AudioClip("TestMusic", 30f)));
-		Interactable<StairsC>("StairsUp", parent, 24f, 0f, "Go upstairs", ("targetFloor", 1));
-		Interactable<StairsC>("StairsDown", parent, 24f, 4f, "Go downstairs", ("targetFloor", 0));
+		// The conductor takes the stairs when it comes from the left.
+		Interactable<StairsC>("StairsUp", parent, 24f, 0f, "Go upstairs", ("targetFloor", 1), ("conductorChanceFromLeft", 1f));
+		Interactable<StairsC>("StairsDown", parent, 24f, 4f, "Go downstairs", ("targetFloor", 0), ("conductorChanceFromLeft", 1f));
 	}
 
 	// A trigger box with a sprite and its own audio, on the Ignore Raycast layer (2) so that it blocks no sight.

@@ -39,6 +39,15 @@ public abstract class Play
 		Do(FormattableString.Invariant($"hold {(x > from ? "right" : "left")} {Math.Abs(x - from) / Player.MaximumSpeed:0.00}"));
 	}
 
+	// Runs a tenth of a second at a time until the condition holds, for at most that long.
+	protected static void WaitUntil(Func<bool> condition, float seconds)
+	{
+		for (float waited = 0f; !condition() && waited < seconds; waited += 0.1f)
+		{
+			Do("wait 0.1");
+		}
+	}
+
 	// The lines that were printed from the index on are these, in this order, among others.
 	protected void Saw(int from, params string[] expected) => Assert.Equal(expected, Said(from).Where(expected.Contains));
 

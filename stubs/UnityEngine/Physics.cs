@@ -99,7 +99,7 @@ namespace UnityEngine
 				}
 			}
 
-			List<BoxCollider2D> bodyBoxes = bodies.Select(body => body.GetComponent<BoxCollider2D>()).Where(box => box != null && box.gameObject.activeInHierarchy).ToList();
+			List<BoxCollider2D> bodyBoxes = bodies.Select(body => body.GetComponent<BoxCollider2D>()).Where(box => box != null).ToList();
 			HashSet<(BoxCollider2D a, BoxCollider2D b)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
 			for (int i = 0; i < bodyBoxes.Count; i++)

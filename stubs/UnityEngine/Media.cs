@@ -57,15 +57,7 @@ namespace UnityEngine
 		public Sprite sprite
 		{
 			get => shown;
-			set
-			{
-				if (value != shown)
-				{
-					Engine.Tell($"sprite: {name} = {value?.name}");
-				}
-
-				shown = value;
-			}
+			set => shown = Engine.SpriteShown(this, shown, value);
 		}
 
 		internal override string Shows() => $"sprite {shown?.name} {color}" + (transform.localScale.x < 0f ? " facing left" : "");
@@ -147,15 +139,7 @@ namespace UnityEngine.UI
 		public Sprite sprite
 		{
 			get => shown;
-			set
-			{
-				if (value != shown)
-				{
-					Engine.Tell($"sprite: {name} = {value?.name}");
-				}
-
-				shown = value;
-			}
+			set => shown = Engine.SpriteShown(this, shown, value);
 		}
 
 		internal override string Shows() => enabled ? $"image {shown?.name}" : null;

@@ -84,7 +84,7 @@ public class CharacterC : EntityC
 		Vector2 velocity = Rigidbody.velocity;
 		if (Mathf.Sign(velocity.x) != Mathf.Sign(direction))
 		{
-			Rigidbody.velocity = Vector2.zero;
+			velocity = Vector2.zero;
 		}
 
 		velocity += force * multiplier * Time.fixedDeltaTime;

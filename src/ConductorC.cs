@@ -50,7 +50,6 @@ public class ConductorC:MonoBehaviour {
 		// Start the ray off the ground (by one unit) to avoid
 		// intersecting with the ground or ceiling
 		Vector2 rayOrigin = character.Transform.position;
-		// Raised one unit so the ray misses the floor the ghost stands on.
 		rayOrigin.y +=1.0f;
 		// Cast the ray and see if it intersects with any colliders
 		RaycastHit2D hit = Physics2D.Raycast(

@@ -120,8 +120,7 @@ public class GameC : MonoBehaviour
 
 		for (float t = 0f; t <= duration; t += Time.deltaTime)
 		{
-			Vector3 position = Vector3.Lerp(start, target, t / duration);
-			cameraAnchorTransform.position = position;
+			cameraAnchorTransform.position = Vector3.Lerp(start, target, t / duration);
 			yield return 0;
 		}
 

@@ -9,8 +9,7 @@ public class ParallaxScrollC : MonoBehaviour
     void Awake()
     {
         Renderer renderer = GetComponent<Renderer>();
-        Material original = renderer.material;
-        material = Instantiate(original);
+        material = Instantiate(renderer.material);
         renderer.material = material;
     }
 
